@@ -412,6 +412,8 @@ namespace UgoBone {
 
         // 外部プラグインの終了処理
         public void Disabled() {
+            // 入力デバイスを解放してから手放す（有効化のたびに新しく作られる）
+            if (di != null) di.Dispose();
             di = null;
 
             this.myUserControl.ModelFound = "-";
@@ -541,6 +543,16 @@ namespace UgoBone {
                 break;
             }
             return ProductName;
+        }
+
+        // 入力デバイスの解放
+        public void Dispose() {
+            device.Unacquire();
+            device.Dispose();
+            if (this.joyDevice != null) {
+                this.joyDevice.Unacquire();
+                this.joyDevice.Dispose();
+            }
         }
         
         // ジョイスティックの状態を取得

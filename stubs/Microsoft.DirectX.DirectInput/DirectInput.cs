@@ -56,7 +56,14 @@ namespace Microsoft.DirectX.DirectInput {
             this.guid = guid;
         }
 
+        // 本物の装置は無いので、確保と解放に中身は無い
         public void Acquire() {
+        }
+
+        public void Unacquire() {
+        }
+
+        public void Dispose() {
         }
 
         public KeyboardState GetCurrentKeyboardState() {
