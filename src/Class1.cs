@@ -40,7 +40,7 @@ namespace UgoBone {
         clsDirectInput di;
 
         // プラグイン要素の実装
-        #region plulic members
+        #region public members
 
         public Guid GUID {
             get { return new Guid("F1618253-1871-48D8-8975-91D016F822FA"); }
@@ -373,17 +373,17 @@ namespace UgoBone {
             // The speed rate is shown even when no pad is read, and it keeps its last value.
             myUserControl.MaxSpeed = "" + SpeedRate_;
 
-            Model rModl = null;
+            Model rModel = null;
             Bone rBone = null;
             // Only the first model and bone with matching names are used.
             foreach (Model model in Scene.Models) {
                 if (model.Name == myUserControl.TargetModelName) {
-                    rModl = model;
+                    rModel = model;
                     break;
                 }
             }
-            if (rModl != null) {
-                foreach (Bone bone in rModl.Bones) {
+            if (rModel != null) {
+                foreach (Bone bone in rModel.Bones) {
                     if (bone.Name == myUserControl.TargetBoneName) {
                         rBone = bone;
                         break;
@@ -391,10 +391,10 @@ namespace UgoBone {
                 }
             }
 
-            myUserControl.ModelFound = rModl != null ? "有" : "無";
+            myUserControl.ModelFound = rModel != null ? "有" : "無";
             myUserControl.BoneFound = rBone != null ? "有" : "無";
 
-            if (rModl == null) {
+            if (rModel == null) {
                 return;
             }
             if (rBone == null) {
@@ -498,7 +498,7 @@ namespace UgoBone {
 
         //プロパティの定義
         //キーボードの状態バッファを返す
-        public KeyboardState eyboardState {
+        public KeyboardState KeyboardState {
             get {
                 return keyState;
             }
