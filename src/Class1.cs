@@ -110,7 +110,7 @@ namespace UgoBone {
             float tt = stick_.W * System.Math.Abs(stick_.W);
 
             // 左右首振り回転
-            double d = -tp * (float)RotRate;
+            double d = -tp * RotRate;
             // Axis is normalized before use because RotationAxis expects a unit vector. Every
             // rotation step below does the same.
             Vector3 v = rv_.Axis;
@@ -124,21 +124,21 @@ namespace UgoBone {
             // the right-stick axis.
             if (bs_[4]) {	// トリガ押下
                 // 上下首振り回転
-                d = -tl * (float)RotRate;
+                d = -tl * RotRate;
                 v = fv_.Axis;
                 v.Normalize();
                 q = Quaternion.RotationAxis(v, (float)d);
                 cur.Rotation = q * cur.Rotation;
 
                 // ロール回転
-                d = tt * (float)RotRate;
+                d = tt * RotRate;
                 v = tv_.Axis;
                 v.Normalize();
                 q = Quaternion.RotationAxis(v, (float)d);
                 cur.Rotation = q * cur.Rotation;
             } else {
                 // 左右方向旋回回転
-                d = tl * (float)RotRate;
+                d = tl * RotRate;
                 v = tv_.Axis;
                 v.Normalize();
                 q = Quaternion.RotationAxis(v, (float)d);
@@ -242,7 +242,7 @@ namespace UgoBone {
                 d = tl * RotRate;
                 Vector3 v = tv_.Axis;
                 v.Normalize();
-                Quaternion q = Quaternion.RotationAxis(v, (float)d);
+                Quaternion q = Quaternion.RotationAxis(v, d);
                 cur.Rotation = q * cur.Rotation;
 
                 // 上下方向移動
