@@ -310,9 +310,7 @@ namespace UgoBone {
                 }
 
                 // 十字パッド状態
-                JoystickState jop = di.JoyState;
-
-                int[] WkPov = jop.GetPointOfView();
+                int[] WkPov = js.GetPointOfView();
 
                 curPov_ = -1;
                 if (WkPov.Length >= 1) {	// JOYCAPS_HASPOV
