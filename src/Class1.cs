@@ -72,7 +72,7 @@ namespace UgoBone {
             myUserControl.PadName = di.PadName;
             // cur starts at the origin with an identity rotation, since an angle of 0 about any
             // axis is identity.
-            cur.Move = new Vector3(0, 0, 0);
+            cur.Move = Vector3.Zero;
             cur.Rotation = Quaternion.RotationAxis(Vector3.UnitY, 0);
         }
 
