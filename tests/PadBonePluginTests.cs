@@ -9,7 +9,7 @@ using UgoBone;
 using Xunit;
 
 // ホストと同じ順でプラグインを呼ぶ。パッドの一覧は static なので、テストはこのクラス一つで順に走る。
-public class JobTests {
+public class PadBonePluginTests {
     const int C = 32768;
     readonly Model model = new Model { Name = "model" };
     readonly Bone center = new Bone { Name = "center" }, head = new Bone { Name = "head" };
@@ -17,7 +17,7 @@ public class JobTests {
     readonly PadBonePlugin plugin = new PadBonePlugin();
     readonly MyUserControl ui;
 
-    public JobTests() {
+    public PadBonePluginTests() {
         center.Layers.Add(new MotionLayer());
         center.Layers.Add(new MotionLayer());
         head.Layers.Add(new MotionLayer());
@@ -51,7 +51,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job1_button_and_panel() {
+    public void Button_and_panel() {
         Assert.Equal(32, plugin.Image.Width);
         Assert.Equal(16, plugin.SmallImage.Width);
         Assert.Equal("Control" + Environment.NewLine + "Bone", plugin.EnglishText);
@@ -60,7 +60,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job2_enabled_shows_pad_disabled_clears_and_no_pad_moves_nothing() {
+    public void Enabled_shows_pad_disabled_clears_and_no_pad_moves_nothing() {
         Assert.Equal("Pad", ui.PadName);
         ui.IsUsePad = false;
         Frame(C, C, 0, C, -1);
@@ -77,7 +77,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job3_typeA_thrusts_along_Z_faster_each_frame_and_turns() {
+    public void TypeA_thrusts_along_Z_faster_each_frame_and_turns() {
         Frame(C, C, 0, C, -1);
         float first = Pose.Move.Z;
         Frame(C, C, 0, C, -1);
@@ -91,7 +91,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job4_typeB_turns_slides_and_steps_45_degrees() {
+    public void TypeB_turns_slides_and_steps_45_degrees() {
         ui.ControlType = 1;
         Frame(65535, C, C, C, -1);
         AssertRotation(0, (float)Math.Sin(0.04), 0, (float)Math.Cos(0.04), Pose.Rotation);
@@ -104,7 +104,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job5_hat_steps_speed_once_a_press_down_to_zero() {
+    public void Hat_steps_speed_once_a_press_down_to_zero() {
         Frame(C, C, C, C, 0);
         Assert.Equal("4", ui.MaxSpeed);
         Frame(C, C, C, C, 0);
@@ -119,7 +119,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job6_buttons_8_and_9_reset_rotation_and_position() {
+    public void Buttons_8_and_9_reset_rotation_and_position() {
         Frame(65535, C, 0, C, -1);
         Frame(C, C, C, C, -1, 8);
         AssertRotation(0, 0, 0, 1, Pose.Rotation);
@@ -129,7 +129,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job7_target_found_gets_pose_on_every_layer_and_missing_one_moves_nothing() {
+    public void Target_found_gets_pose_on_every_layer_and_missing_one_moves_nothing() {
         Frame(C, C, 0, C, -1);
         Assert.Equal("有", ui.ModelFound);
         Assert.Equal("有", ui.BoneFound);
@@ -161,13 +161,13 @@ public class JobTests {
     }
 
     [Fact]
-    public void Job8_save_writes_utf8_key_value_lines() {
+    public void Save_writes_utf8_key_value_lines() {
         var lines = Encoding.UTF8.GetString(SaveChanged().ToArray()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
         Assert.Equal(new[] { "ControlType:1", "IsTurn:True", "IsUsePad:False", "NoRotThr:100", "NoSlideThr:200", "TargetBoneName:頭:左", "TargetModelName:モデル" }, lines.OrderBy(l => l, StringComparer.Ordinal));
     }
 
     [Fact]
-    public void Job9_load_sets_every_field_back() {
+    public void Load_sets_every_field_back() {
         var loaded = new PadBonePlugin();
         var panel = (MyUserControl)loaded.CreateControl();
         loaded.OnLoadProject(SaveChanged());
